@@ -11,11 +11,13 @@ namespace MyOwnGraphicEngine
         private bool down = false;
         private bool escape = false;
 
-        /// <summary>follows the key events of the form to know which keys are held</summary>
+        /// <summary>follows the key events of the form to know which keys are held; none once it loses focus</summary>
         public KeyboardInput(Form form)
         {
             form.KeyDown += delegate(object sender, KeyEventArgs e) { this.heldKeys.Add(e.KeyCode); };
             form.KeyUp += delegate(object sender, KeyEventArgs e) { this.heldKeys.Remove(e.KeyCode); };
+            // Keys let go in another window send no KeyUp here.
+            form.Deactivate += delegate { this.heldKeys.Clear(); };
         }
 
         /// <summary>takes the held keys as the state of this frame</summary>

@@ -74,6 +74,10 @@ namespace MyOwnGraphicEngine.Tests
                 RaiseKey(form, "OnKeyUp", Keys.Escape);
                 keyboard.Update();
                 Assert.That(keyboard.Escape, Is.False);
+                RaiseKey(form, "OnKeyDown", Keys.Up);
+                typeof(Form).GetMethod("OnDeactivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { System.EventArgs.Empty });
+                keyboard.Update();
+                Assert.That(keyboard.Up, Is.False, "released in another window");
             }
         }
 
