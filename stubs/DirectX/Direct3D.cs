@@ -123,6 +123,10 @@ namespace Microsoft.DirectX.Direct3D
         public void End()
         {
         }
+
+        public void Dispose()
+        {
+        }
     }
 
     /// <summary>draws text into the back buffer of its device</summary>
@@ -135,6 +139,11 @@ namespace Microsoft.DirectX.Direct3D
         {
             this.device = device;
             this.font = font;
+        }
+
+        /// <summary>releases nothing: the System.Drawing font stays its caller's</summary>
+        public void Dispose()
+        {
         }
 
         public void DrawText(Sprite sprite, string text, int x, int y, Color color)
