@@ -48,13 +48,12 @@ namespace Microsoft.DirectX.Direct3D
         private Control renderWindow;
         private Texture[] textures = new Texture[8];
 
-        /// <summary>creates the device and its back buffer; it is disposed with its window</summary>
+        /// <summary>creates the device and its back buffer</summary>
         public Device(int adapter, DeviceType deviceType, Control renderWindow, CreateFlags behaviorFlags, PresentParameters presentationParameters)
         {
             this.renderWindow = renderWindow;
             this.BackBuffer = new Bitmap(presentationParameters.BackBufferWidth, presentationParameters.BackBufferHeight, PixelFormat.Format32bppRgb);
             this.Transform = new Transforms();
-            renderWindow.Disposed += delegate { this.Dispose(); };
         }
 
         public Transforms Transform { get; private set; }
