@@ -91,7 +91,7 @@ namespace MyOwnGraphicEngine
             // lies inside the visible depth range.
             this.directXDevice.Transform.Projection = Matrix.PerspectiveFovLH(
                                                 (float)System.Math.PI / 2,              
-                                                (float)this.ClientSize.Width / (float)this.ClientSize.Height, 
+                                                (float)this.ClientSize.Width / this.ClientSize.Height, 
                                                 1.0f,                                   
                                                 100.0f);                                
 
@@ -136,18 +136,18 @@ namespace MyOwnGraphicEngine
                                                             1.0f,       
                                                             1.0f,       
                                                             0.0f, 0.0f);
-            verts[1] = new CustomVertex.TransformedTextured((float)this.ClientSize.Width,       
+            verts[1] = new CustomVertex.TransformedTextured(this.ClientSize.Width,       
                                                             0.0f,       
                                                             1.0f,       
                                                             1.0f,       
                                                             1.0f, 0.0f);
-            verts[2] = new CustomVertex.TransformedTextured((float)this.ClientSize.Width,       
-                                                            (float)this.ClientSize.Height,      
+            verts[2] = new CustomVertex.TransformedTextured(this.ClientSize.Width,       
+                                                            this.ClientSize.Height,      
                                                             1.0f,       
                                                             1.0f,       
                                                             1.0f, 1.0f);
             verts[3] = new CustomVertex.TransformedTextured(0.0f,                               
-                                                            (float)this.ClientSize.Height,      
+                                                            this.ClientSize.Height,      
                                                             1.0f,       
                                                             1.0f,       
                                                             0.0f, 1.0f);
